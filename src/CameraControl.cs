@@ -122,7 +122,7 @@ public class CameraControl : MonoBehaviour {
     public void PrevCharacter() {
         curCharacter--;
         // Wraps to the last character when stepping back past the first.
-        if (curCharacter == -1) {
+        if (curCharacter < 0) {
             curCharacter = Character.allCharacters.Count - 1;
         }
 

@@ -30,11 +30,11 @@ public class ElsavexMoves : MonoBehaviour
 
         if (isRotatingR)
         {
-            transform.Rotate(this.transform.up * Time.deltaTime * moveSpeed);
+            transform.Rotate(this.transform.up * Time.deltaTime * rotSpeed);
         }
         if (isRotatingL)
         {
-            transform.Rotate(this.transform.up * Time.deltaTime * -moveSpeed);
+            transform.Rotate(this.transform.up * Time.deltaTime * -rotSpeed);
         }
         if (isWalking)
         {
@@ -59,6 +59,7 @@ public class ElsavexMoves : MonoBehaviour
 
         anim.SetBool("isSpecial01", false);
         anim.SetBool("isSpecial02", false);
+        anim.SetBool("isWalking", true);
         yield return new WaitForSeconds(walkWait);
         isWalking = true;
         yield return new WaitForSeconds(walkTime);

@@ -30,11 +30,11 @@ public class RennodorMove : MonoBehaviour
 
         if (isRotatingR)
         {
-            transform.Rotate(this.transform.up * Time.deltaTime * moveSpeed);
+            transform.Rotate(this.transform.up * Time.deltaTime * rotSpeed);
         }
         if (isRotatingL)
         {
-            transform.Rotate(this.transform.up * Time.deltaTime * -moveSpeed);
+            transform.Rotate(this.transform.up * Time.deltaTime * -rotSpeed);
         }
         if (isWalking)
         {

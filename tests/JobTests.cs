@@ -101,17 +101,20 @@ public class JobTests {
         var t = Scene.Add(kind, "C", "", "").transform;
         var anim = t.GetComponent<Animator>();
         Scene.Run(1);
-        Assert.Equal(kind == "rennodor", anim.GetBool("isWalking"));
+        Assert.True(anim.GetBool("isWalking"));
         var from = t.position;
         Scene.Run(1);
         Assert.Equal((from + t.forward * 3).ToString(), t.position.ToString());
         RunUntil(() => anim.GetBool(flag));
         Assert.False(anim.GetBool("isWalking"));
         from = t.position;
+        var facing = t.forward;
         Scene.Run(1);
         Assert.Equal(from, t.position);
+        // One second at rotSpeed, 100 degrees, clockwise seen from above for side 1.
+        Assert.Equal(100 * side, MathF.Atan2(facing.z * t.forward.x - facing.x * t.forward.z,
+            facing.x * t.forward.x + facing.z * t.forward.z) * 180 / MathF.PI, 0.5);
         RunUntil(() => !anim.GetBool(flag));
         Assert.True(anim.GetBool("isWalking"));
-        Assert.Equal(side, Math.Sign(t.forward.x));
     }
 }

@@ -65,11 +65,11 @@ public class CameraControl : MonoBehaviour {
         transform.position += transform.forward * 
             Input.GetAxis("Mouse ScrollWheel") * Time.deltaTime * 50.0f;
 
-        Vector3 temp = transform.position - target.position;
+        Vector3 offset = transform.position - target.position;
         // Drops the part of the offset along upVec, keeping the camera level with the target;
         // offset (3,4,0) with up (0,1,0) becomes (3,0,0).
-        Vector3 temp2 = Vector3.ProjectOnPlane(temp, upVec);
-        transform.position = target.position + temp2;
+        Vector3 levelOffset = Vector3.ProjectOnPlane(offset, upVec);
+        transform.position = target.position + levelOffset;
 
 
         if (Input.GetKey(KeyCode.Mouse1)) {
@@ -82,11 +82,11 @@ public class CameraControl : MonoBehaviour {
         float dist = Vector3.Distance(transform.position, target.position);
 
         if (dist < 6.0f) {
-            Vector3 temp3 = transform.position - target.position;
-            transform.position = target.position + temp3.normalized * 6.0f;
+            Vector3 orbitOffset = transform.position - target.position;
+            transform.position = target.position + orbitOffset.normalized * 6.0f;
         } else if (dist > 20.0f) {
-            Vector3 temp3 = transform.position - target.position;
-            transform.position = target.position + temp3.normalized * 20.0f;
+            Vector3 orbitOffset = transform.position - target.position;
+            transform.position = target.position + orbitOffset.normalized * 20.0f;
         }
 
         
@@ -110,11 +110,11 @@ public class CameraControl : MonoBehaviour {
         }
 
         target = Character.allCharacters[curCharacter].target;
-        Character temp = Character.allCharacters[curCharacter];
-        name.text = temp.name;
-        student.text = temp.student;
-        description.text = temp.description;
-        background.sprite = temp.bgImage;
+        Character character = Character.allCharacters[curCharacter];
+        name.text = character.name;
+        student.text = character.student;
+        description.text = character.description;
+        background.sprite = character.bgImage;
         background.color = Color.white;
 
     }
@@ -127,11 +127,11 @@ public class CameraControl : MonoBehaviour {
         }
 
         target = Character.allCharacters[curCharacter].target;
-        Character temp = Character.allCharacters[curCharacter];
-        name.text = temp.name;
-        student.text = temp.student;
-        description.text = temp.description;
-        background.sprite = temp.bgImage;
+        Character character = Character.allCharacters[curCharacter];
+        name.text = character.name;
+        student.text = character.student;
+        description.text = character.description;
+        background.sprite = character.bgImage;
         background.color = Color.white;
     }
 

@@ -4,10 +4,10 @@ using UnityEngine;
 using Xunit;
 
 // One class: the scene and Character.allCharacters are static, so these tests must not run in parallel.
-public class JobTests {
+public class SceneTests {
     readonly CameraControl cam = Scene.Build();
 
-    public JobTests() {
+    public SceneTests() {
         GameObject.RunFrame(Scene.Step);
     }
 
